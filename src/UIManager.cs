@@ -353,11 +353,14 @@ public class UIManager : MonoBehaviour
 
 	public void OnRestoreClicked ()
 	{
-
+		IAPManager.Instance.RestorePurchases ();
+		AudioManager.Instance.ButtonClickSound();
 	}
 
 	public void OnRateUsClicked ()
 	{
+		AudioManager.Instance.ButtonClickSound();
+		Application.OpenURL ("https://play.google.com/store/apps/details?id=" + Application.identifier);
 	}
 
 
@@ -461,6 +464,7 @@ public class UIManager : MonoBehaviour
 		
 		PlayerObj.SetActive(true);
 		// The countdown starts one second after the briefing closes and ticks every second.
+		isGamePlaying = true;
 		InvokeRepeating ("SetTimer", 1, 1);
 		
 		PlayerObj.transform.FindChild("FPSmain").transform.FindChild("FPSCamera").GetComponent<Camera>().enabled = true;
@@ -481,6 +485,7 @@ public class UIManager : MonoBehaviour
 		// A timeout pays only the per-kill money, at 10 per kill, and not the level reward.
 		PlayerPrefs.SetInt ("_Cash", PlayerPrefs.GetInt ("_Cash", 0) + rewardDummy);
 		PlayerPrefs.Save ();
+		UpdateCash ();
 		gorewardLabel.text = "Kill Reward : $" + rewardDummy;
 		Time.timeScale = 1;
 		isGamePlaying = false;
