@@ -32,6 +32,8 @@ public class JobTests
 
 	static bool Shown (string name) => GameObject.Find (name) != null;
 
+	static string Label (string name) => GameObject.Find (name).GetComponent<UnityEngine.UI.Text> ().text;
+
 	static bool Icon (string slot, string icon) => GameObject.Find (slot).transform.FindChild (icon).gameObject.activeSelf;
 
 	static void StartRound (int level)
@@ -145,8 +147,8 @@ public class JobTests
 		Assert.False (Shown ("LevelInfoScreen"));
 		Run ("wait 1");
 		Assert.True (Shown ("LevelInfoScreen"));
-		Assert.Equal ("Kill 1 Bear", GameObject.Find ("labelOne").GetComponent<UnityEngine.UI.Text> ().text);
-		Assert.Equal ("You have 01mins and 30seconds", GameObject.Find ("TimeDetails").GetComponent<UnityEngine.UI.Text> ().text);
+		Assert.Equal ("Kill 1 Bear", Label ("labelOne"));
+		Assert.Equal ("You have 01mins and 30seconds", Label ("TimeDetails"));
 		Assert.Equal ("Reward : 200 coins", ui.cashLabel.text);
 		PlayerPrefs.SetInt ("LevelsUnlocked", 2);
 		Run ("OnGunPlayClick");
@@ -167,7 +169,7 @@ public class JobTests
 		Assert.True (GameObject.Find ("FPSCamera").GetComponent<Camera> ().enabled && GameObject.Find ("GunView").GetComponent<Camera> ().enabled);
 		Assert.False (GameObject.Find ("AS_ActionCamera").GetComponent<Camera> ().enabled);
 		Run ("wait 3");
-		Assert.Equal ("Time: 01 : 27", GameObject.Find ("timeText").GetComponent<UnityEngine.UI.Text> ().text);
+		Assert.Equal ("Time: 01 : 27", Label ("timeText"));
 		Run ("OnPauseButtonClick", "wait 5");
 		Assert.Equal (87, ui.timer);
 		Assert.False (Shown ("Controllers"));
@@ -197,7 +199,7 @@ public class JobTests
 	{
 		StartRound (7);
 		Run ("Killed Stag");
-		Assert.Equal ("Kill : 1", GameObject.Find ("scoreText").GetComponent<UnityEngine.UI.Text> ().text);
+		Assert.Equal ("Kill : 1", Label ("scoreText"));
 		Assert.False (Shown ("LevelCompleteScreen"));
 		Run ("Killed Stag");
 		Assert.True (Shown ("LevelCompleteScreen"));
