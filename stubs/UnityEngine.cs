@@ -325,7 +325,7 @@ namespace UnityEngine
 				Time.deltaTime = Time.timeScale / 60;
 				Time.now += Time.deltaTime;
 				foreach (string message in new[] { "Start", "Update" })
-					foreach (MonoBehaviour behaviour in GameObject.all.ToList ().SelectMany (g => g.components.OfType<MonoBehaviour> ()).ToList ())
+					foreach (MonoBehaviour behaviour in GameObject.all.SelectMany (g => g.components.OfType<MonoBehaviour> ()).ToList ())
 						if (!behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy && behaviour.started == (message == "Update")) {
 							behaviour.started = true;
 							behaviour.Call (message);
