@@ -547,8 +547,8 @@ public class UIManager : MonoBehaviour
 
 		GameSceneScreen.SetActive (false);
 		LevelCompleteScreen.SetActive (true);
-		GameScene.SetActive(false);
 		Reset ();
+		GameScene.SetActive(false);
 		UpdateCash ();
 		AudioManager.Instance.PlayMenuBG();
 		AdsManager.Instance.ShowAds ();
@@ -618,8 +618,11 @@ public class UIManager : MonoBehaviour
 		killedNow++;
 		rewardDummy += 10;
 		scoreLabel.text = "Kill : " + (totalKill - killedNow);
-		if (totalKill <= killedNow)
+		// The target's kill ends the countdown and schedules completion once.
+		if (totalKill == killedNow) {
+			CancelInvoke ("SetTimer");
 			Invoke ("ShowLevelComplete", 0.2f);
+		}
 	}
 
 	/// <summary>

@@ -201,13 +201,19 @@ public class JobTests
 		Run ("Killed Stag");
 		Assert.Equal ("Kill : 1", Label ("scoreText"));
 		Assert.False (Shown ("LevelCompleteScreen"));
+		new GameObject ("Boar").transform.parent = GameObject.Find ("Spawner").transform;
 		Run ("Killed Stag");
 		Assert.True (Shown ("LevelCompleteScreen"));
+		Assert.Equal (0, ui.GameScene.transform.FindChild ("Spawner").childCount);
 		Assert.Equal ((450, 8), (PlayerPrefs.GetInt ("_Cash"), PlayerPrefs.GetInt ("LevelsUnlocked")));
 		Assert.Equal ("Reward : $350", ui.gcReward.text);
 		Assert.Equal ("Killed 2 Stag", ui.killednumberLabel.text);
 		ui.currentLevel = 1;
-		Run ("StartLevel true", "wait 1", "HideLevelInfo", "Killed Stag");
+		// The target's kill comes just before the last tick, a second kill within the 0.2 s after it.
+		Run ("StartLevel true", "wait 1", "HideLevelInfo", "wait 90.6");
+		ui.Killed (UIManager.EnemyTypes.Stag);
+		Run ("Killed Stag");
+		Assert.False (Shown ("GameOverScreen"));
 		Assert.Equal ((500, 8), (PlayerPrefs.GetInt ("_Cash"), PlayerPrefs.GetInt ("LevelsUnlocked")));
 	}
 
