@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class UpdateUI : MonoBehaviour
 {
-	public UpdateUI ()
-	{
-	}
-
 	/// <summary>
 	/// Refreshes the gun lock and equip icons 0.2 seconds after this object is enabled.
 	/// </summary>
