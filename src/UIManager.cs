@@ -288,13 +288,13 @@ public class UIManager : MonoBehaviour
 		// The parameter is overwritten, so slots Gun01 to Gun05 are always all refreshed.
 		i=1;
 		for (; i< 6; i++) {
-			GameObject UnlockedImage = GameObject.Find (prefix + i).transform.FindChild ("LockImage").gameObject;
+			GameObject LockImage = GameObject.Find (prefix + i).transform.FindChild ("LockImage").gameObject;
 			GameObject EquipImage = GameObject.Find (prefix + i).transform.FindChild ("EQUIP").gameObject;
 			if (PlayerPrefs.GetInt (prefix + i, 0) == 0) {
-				UnlockedImage.SetActive (true);
+				LockImage.SetActive (true);
 				EquipImage.SetActive (false);
 			} else {
-				UnlockedImage.SetActive (false);
+				LockImage.SetActive (false);
 				EquipImage.SetActive (true);
 			}
 		}
@@ -304,27 +304,27 @@ public class UIManager : MonoBehaviour
 		string prefix = "Gun0";
 		int i = currentGun + 1;
 		Debug.Log ("inSetPrices : " + i);
-		GameObject UnlockedImage = GameObject.Find (prefix + i).transform.FindChild ("LockImage").gameObject;
+		GameObject LockImage = GameObject.Find (prefix + i).transform.FindChild ("LockImage").gameObject;
 		GameObject UpgradeImage = GameObject.Find (prefix + i).transform.FindChild ("UPGRADE").gameObject;
 		GameObject EquipImage = GameObject.Find (prefix + i).transform.FindChild ("EQUIP").gameObject;
-		Debug.Log ("lock Images : " + UnlockedImage + " upgradeImage :  " + UpgradeImage + " equip  :" + EquipImage);
+		Debug.Log ("lock Images : " + LockImage + " upgradeImage :  " + UpgradeImage + " equip  :" + EquipImage);
 		
 		if (PlayerPrefs.GetInt (prefix + i, 0) == 0) {
 			Debug.Log("gunislocked");
-			UnlockedImage.SetActive (true);
+			LockImage.SetActive (true);
 			UpgradeImage.SetActive (false);
 			EquipImage.SetActive (false);
-			UnlockedImage.transform.FindChild ("Text").gameObject.GetComponent<Text> ().text = "$" + gunBuyPrices [i - 1];
+			LockImage.transform.FindChild ("Text").gameObject.GetComponent<Text> ().text = "$" + gunBuyPrices [i - 1];
 		
 		} else
 		if (PlayerPrefs.GetInt ("gun_ammo" + (i - 1), 3) == 3){
 			Debug.Log("gun unlocked - upgrade available");
-			UnlockedImage.SetActive (false);
+			LockImage.SetActive (false);
 			UpgradeImage.SetActive (true);
 			EquipImage.SetActive (true);
 		}else{
 			Debug.Log("gun completelt unlocked");
-			UnlockedImage.SetActive (false);
+			LockImage.SetActive (false);
 			UpgradeImage.SetActive (false);
 			EquipImage.SetActive (true);
 
