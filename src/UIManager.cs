@@ -379,10 +379,10 @@ public class UIManager : MonoBehaviour
 		}
 	}
 
-	public void StartLevel (bool val = false)
+	public void StartLevel (bool keepCurrentLevel = false)
 	{
 		GameSceneScreen.SetActive (true);
-		if (!val) {
+		if (!keepCurrentLevel) {
 			currentLevel = PlayerPrefs.GetInt ("LevelsUnlocked", 1);
 			// Once all 30 levels are cleared, a random level from 1 to 30 is replayed, because the
 			// int Range excludes its maximum.
